@@ -107,8 +107,8 @@ public class ButtonController : MonoBehaviour {
 			switch (action) {
 			case ButtonAction.EnterPlay:
 				// Each state check drops presses made on the wrong screen, e.g. Play is accepted
-				// only from Start.
-				if (GameController .sharedInstance().currentGameState == GameState.Start){
+				// only from Home.
+				if (GameController .sharedInstance().currentGameState == GameState.Home){
 					MunerisController.sharedInstance().ReportEvent("@Play");
 					GameController.OnGameBegin();
 				}
@@ -161,7 +161,7 @@ public class ButtonController : MonoBehaviour {
 				}
 				break;
 			case ButtonAction.GetRewardByAd:
-				if (GameController .sharedInstance().currentGameState == GameState.Start){
+				if (GameController .sharedInstance().currentGameState == GameState.Home){
 					MunerisController.sharedInstance().ReportEvent("@VideoAd");
 					MunerisController.sharedInstance().GetRewardsByAd();
 				}
@@ -223,7 +223,7 @@ public class ButtonController : MonoBehaviour {
 			case ButtonType.LuckyDraw:
 			switch (action) {
 			case ButtonAction.Open:
-				if (GameController .sharedInstance().currentGameState == GameState.Start){
+				if (GameController .sharedInstance().currentGameState == GameState.Home){
 					MunerisController.sharedInstance().ReportEvent("@LuckyDraw");
 					UIViewController.sharedInstance().StartLuckyDraw();
 				}
@@ -234,7 +234,7 @@ public class ButtonController : MonoBehaviour {
 			case ButtonType.SlidePanel:
 			switch (action) {
 			case ButtonAction.Switch:
-				if (GameController .sharedInstance().currentGameState == GameState.Start){
+				if (GameController .sharedInstance().currentGameState == GameState.Home){
 					UIViewController.sharedInstance().SlideStatusSwitch();
 				}
 				break;

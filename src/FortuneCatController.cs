@@ -155,13 +155,13 @@ public class FortuneCatController : MonoBehaviour {
   }
 
   private void onShakeDetected(){
-    if(GameController.sharedInstance().currentGameState == GameState.Ready)
+    if(GameController.sharedInstance().currentGameState == GameState.Home)
       shakeCat();
   }
 
   public void shakeCat(int greetingsId=0){
 
-    if(GameController.sharedInstance().currentGameState == GameState.Ready || GameController.sharedInstance().currentGameState == GameState.RaffleGreetings){
+    if(GameController.sharedInstance().currentGameState == GameState.Home || GameController.sharedInstance().currentGameState == GameState.RaffleGreetings){
       	if(catMode == FortuneCatController.CatMode.None){
           SoundController.sharedInstance().PlaySFX("cat_voice_"+Random.Range(1,4));
           catHandShake.SetActive(true);
