@@ -79,23 +79,21 @@ public static class Host
 		else go.SendMessage("OnClick");
 	}
 
-	/// <summary>One finger moves 200 pixels over four frames, then lifts.</summary>
+	/// <summary>One finger moves 200 pixels over three frames and lifts on the fourth.</summary>
 	static void Swipe(string direction)
 	{
-		Vector2 step = direction == "up" ? new Vector2(0, 50) : direction == "down" ? new Vector2(0, -50)
-			: direction == "left" ? new Vector2(-50, 0) : new Vector2(50, 0);
+		Vector2 step = direction == "up" ? new Vector2(0, 100) : direction == "down" ? new Vector2(0, -100)
+			: direction == "left" ? new Vector2(-100, 0) : new Vector2(100, 0);
 		Vector2 at = new Vector2(Screen.width / 2, Screen.height / 2);
 		Input.SetTouch(TouchPhase.Began, at);
-		Engine.RunFrame();
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 2; i++)
 		{
+			Engine.RunFrame();
 			at = new Vector2(at.x + step.x, at.y + step.y);
 			Input.SetTouch(TouchPhase.Moved, at);
-			Engine.RunFrame();
 		}
-		Input.SetTouch(TouchPhase.Ended, at);
 		Engine.RunFrame();
-		Input.ClearTouches();
+		Input.SetTouch(TouchPhase.Ended, at);
 	}
 
 	static void Look()

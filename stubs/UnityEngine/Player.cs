@@ -48,13 +48,17 @@ namespace UnityEngine
 			touches.Clear();
 			touches.Add(new Touch { phase = phase, position = position });
 		}
-		public static void ClearTouches() { touches.Clear(); }
 		/// <summary>Stand-in only: the phone's acceleration in g.</summary>
 		public static void SetAcceleration(Vector3 a) { acceleration = a; }
 		/// <summary>Stand-in only: the key is down for the next frame.</summary>
 		public static void PressKey(KeyCode key) { down.Add(key); }
 
-		internal static void EndFrame() { down.Clear(); }
+		// A lifted finger is gone the frame after it ended.
+		internal static void EndFrame()
+		{
+			down.Clear();
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+		}
 		internal static void Reset()
 		{
 			touches.Clear();
