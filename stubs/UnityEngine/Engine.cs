@@ -10,7 +10,9 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		public const float FrameTime = 1f / 60f;
+		// 1/60 s, rounded up by a few float steps so that sixty frames' deltaTimes, added up in
+		// float as game clocks do, make a whole second.
+		public const float FrameTime = 0.01666668f;
 
 		internal static double now;
 		internal static int frame;
