@@ -207,11 +207,10 @@ public class JobTests : GameTest
 		string offline = Do("network off", "click MunerisButton MoreApps");
 		Assert.Contains("[alert] : Network unavailable [OK]", offline);
 		Assert.DoesNotContain("[takeover]", offline);
-		Do("network on", "click General SwitchSound");
-		Assert.True(DataHelper.isSoundOn);
-		string closed = Do("click Setting Close", "wait 1", "look");
+		string closed = Do("network on", "click Setting Close", "wait 1", "look");
 		Assert.Contains("state Home", closed);
 		Assert.DoesNotContain("Setting_MoreApps", closed);
+		Assert.DoesNotContain("[audio]", Do("click Home EnterPlay", "wait 3", "swipe down"));
 	}
 
 	[Fact]
