@@ -47,8 +47,6 @@ namespace DG.Tweening
 		{
 			if (target != null && target.Equals(t)) killed = true;
 		}
-
-		public void Kill() { killed = true; }
 	}
 
 	public class Tweener : Tween

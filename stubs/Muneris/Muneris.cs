@@ -24,26 +24,19 @@ namespace Muneris
 
 	public static class Muneris
 	{
-		internal static readonly List<IMunerisCallback> callbacks = new List<IMunerisCallback>();
-		static Dictionary<string, object> cargo = new Dictionary<string, object>();
-
-		static Muneris()
-		{
-			UnityEngine.Engine.OnReset += () =>
-			{
-				callbacks.Clear();
-				cargo = new Dictionary<string, object>();
-				Takeovers.offers.Clear();
-				VirtualStore.VirtualStore.paid.Clear();
-			};
-		}
+		static readonly List<IMunerisCallback> callbacks = new List<IMunerisCallback>();
 
 		public static void AddCallback(IMunerisCallback callback) { callbacks.Add(callback); }
 
-		public static Dictionary<string, object> GetCargo() { return cargo; }
+		// No server here sends cargo.
+		public static Dictionary<string, object> GetCargo() { return new Dictionary<string, object>(); }
 
-		/// <summary>Stand-in only: the cargo the server would send.</summary>
-		public static void SetCargo(Dictionary<string, object> value) { cargo = value; }
+		internal static void Reset()
+		{
+			callbacks.Clear();
+			Takeovers.offers.Clear();
+			VirtualStore.VirtualStore.paid.Clear();
+		}
 
 		internal static IEnumerable<T> Listeners<T>() { return callbacks.OfType<T>().ToArray(); }
 	}

@@ -36,14 +36,11 @@ public static class PlayGameServices
 	static readonly Dictionary<string, long> boards = new Dictionary<string, long>();
 	static readonly List<string> achievements = new List<string>();
 
-	static PlayGameServices()
+	internal static void Reset()
 	{
-		UnityEngine.Engine.OnReset += () =>
-		{
-			signedIn = false;
-			boards.Clear();
-			achievements.Clear();
-		};
+		signedIn = false;
+		boards.Clear();
+		achievements.Clear();
 	}
 
 	public static void enableDebugLog(bool shouldEnable) { }

@@ -72,7 +72,7 @@ namespace UnityEngine
 			foreach (var inv in invokes.Where(i => now >= i.Item3 - 1e-6).ToArray())
 			{
 				invokes.Remove(inv);
-				if (!inv.Item1.destroyed) Call(inv.Item1, inv.Item2);
+				if (!inv.Item1.destroyed) Send(inv.Item1, inv.Item2);
 			}
 			DG.Tweening.DOTween.Update(FrameTime);
 			foreach (Component c in comps)
@@ -87,7 +87,6 @@ namespace UnityEngine
 				AsyncOperation op = pending;
 				pending = null;
 				LoadScene(op.scene);
-				op.isDone = true;
 			}
 			Input.EndFrame();
 		}
@@ -119,13 +118,9 @@ namespace UnityEngine
 			Application.reachable = true;
 			AudioListener.pause = false;
 			PlayerPrefs.Reset(keepSaves);
-			StandIns.Reset();
+			Muneris.Muneris.Reset();
+			PlayGameServices.Reset();
 		}
-
-		/// <summary>Stand-ins of services keep state for the session; Reset clears it.</summary>
-		public static event Action OnReset;
-
-		static class StandIns { public static void Reset() { if (OnReset != null) OnReset(); } }
 
 		// ---- life cycle
 
@@ -220,8 +215,6 @@ namespace UnityEngine
 				LogException(e.InnerException);
 			}
 		}
-
-		static void Call(MonoBehaviour owner, string name) { Send(owner, name); }
 
 		internal static void LogException(Exception e)
 		{

@@ -28,11 +28,6 @@ namespace UnityEngine
 			GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
 			go.transform.root.gameObject.keep = true;
 		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)(Object)Engine.Clone((GameObject)(Object)original, null);
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -140,7 +135,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
 		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }

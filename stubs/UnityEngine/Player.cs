@@ -22,7 +22,7 @@ namespace UnityEngine
 		public static int height { get { return 640; } }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public struct Touch
 	{
@@ -30,7 +30,7 @@ namespace UnityEngine
 		public Vector2 position;
 	}
 
-	public enum KeyCode { None, Escape, T }
+	public enum KeyCode { Escape, T }
 
 	public static class Input
 	{
@@ -69,7 +69,7 @@ namespace UnityEngine
 		static Input() { Reset(); }
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public enum SystemLanguage { English, ChineseTraditional, Korean, Japanese, Vietnamese, Indonesian, Unknown }
 
@@ -77,7 +77,6 @@ namespace UnityEngine
 	{
 		internal string scene;
 		public bool allowSceneActivation = true;
-		public bool isDone { get; internal set; }
 	}
 
 	public static class Application
