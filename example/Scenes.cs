@@ -239,7 +239,6 @@ public static class Scenes
 		game.Game_CoinsLabel = v.Game_Coins_Label;
 		game.Game_TapsAmountLabel = v.Game_TapsAmountLabel;
 		game.Game_BestTapLabel = v.Game_BestTap.GetComponentsInChildren<UILabel>(true)[0];
-		Fill(game, game.gameObject);
 		return game;
 	}
 
