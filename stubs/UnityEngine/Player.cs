@@ -196,7 +196,6 @@ namespace UnityEngine
 			return float.TryParse(GetString(key, null), NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : defaultValue;
 		}
 		public static void Save() { File.WriteAllLines(FileName, Prefs.Select(p => p.Key + "\t" + p.Value)); }
-		public static void DeleteAll() { Prefs.Clear(); }
 
 		internal static void Reset(bool keepSaves)
 		{
