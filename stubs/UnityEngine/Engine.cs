@@ -282,19 +282,24 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = Copy(original, map);
 			foreach (Component c in map.Values.OfType<Component>())
-			{
-				for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						Object value = f.GetValue(c) as Object;
-						Object mapped;
-						if (value != null && map.TryGetValue(value, out mapped)) f.SetValue(c, mapped);
-					}
-			}
+				foreach (FieldInfo f in Fields(c.GetType()))
+				{
+					Object value = f.GetValue(c) as Object;
+					Object mapped;
+					if (value != null && map.TryGetValue(value, out mapped)) f.SetValue(c, mapped);
+				}
 			copy.activeFlag = false;
 			copy.transform.parent = parent;
 			copy.SetActive(original.activeSelf);
 			return copy;
+		}
+
+		/// <summary>A component's own fields, below the engine's bookkeeping.</summary>
+		static IEnumerable<FieldInfo> Fields(Type type)
+		{
+			for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					yield return f;
 		}
 
 		static GameObject Copy(GameObject original, Dictionary<Object, Object> map)
@@ -311,9 +316,7 @@ namespace UnityEngine
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.gameObject = copy;
 				copy.components.Add(n);
-				for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						f.SetValue(n, f.GetValue(c));
+				foreach (FieldInfo f in Fields(c.GetType())) f.SetValue(n, f.GetValue(c));
 				map[c] = n;
 			}
 			foreach (Transform child in original.transform.children)
