@@ -51,8 +51,7 @@ public class UIGrid : MonoBehaviour
 
 	public void Reposition()
 	{
-		var tiles = gameObject.GetComponentsInChildren<Transform>(true)
-			.Where(t => t.parent == transform && t.gameObject.activeSelf).OrderBy(t => t.name, StringComparer.Ordinal).ToArray();
+		var tiles = transform.children.Where(t => t.gameObject.activeSelf).OrderBy(t => t.name, StringComparer.Ordinal).ToArray();
 		for (int i = 0; i < tiles.Length; i++)
 			tiles[i].localPosition = new Vector3(i % maxPerLine * cellWidth, -(i / maxPerLine) * cellHeight, 0);
 	}
