@@ -48,19 +48,24 @@ public static class Host
 
 	static T[] OnScreen<T>() where T : Component
 	{
-		return Engine.Objects().Where(g => g.activeInHierarchy && !OffScreen(g.transform)).Select(g => g.GetComponent<T>()).Where(c => c != null).ToArray();
+		return Engine.Objects().Where(InView).Select(g => g.GetComponent<T>()).Where(c => c != null).ToArray();
 	}
 
-	/// <summary>A panel anchored a screen or more away, as the closed settings are, is out of
-	/// view and out of reach.</summary>
-	static bool OffScreen(Transform t)
+	/// <summary>Active, not a widget at alpha 0, and not in a panel moved out of view: one
+	/// anchored a screen or more away, as the closed settings are, or the part of the slide
+	/// panel, anchored to the right edge, that its offset leaves past that edge.</summary>
+	static bool InView(GameObject g)
 	{
-		for (; t != null; t = t.parent)
+		UIWidget w = g.GetComponent<UIWidget>();
+		if (!g.activeInHierarchy || (w != null && w.alpha == 0)) return false;
+		for (Transform child = g.transform, t = child; t != null; child = t, t = t.parent)
 		{
 			UIAnchor a = t.GetComponent<UIAnchor>();
-			if (a != null && (Math.Abs(a.relativeOffset.x) >= 1 || Math.Abs(a.relativeOffset.y) >= 1)) return true;
+			if (a == null) continue;
+			if (Math.Abs(a.relativeOffset.x) >= 1 || Math.Abs(a.relativeOffset.y) >= 1) return false;
+			if (t.name == "HomeSlidePanel" && a.relativeOffset.x + child.localPosition.x / Screen.width >= 0) return false;
 		}
-		return false;
+		return true;
 	}
 
 	static void Click(string[] w)

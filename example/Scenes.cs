@@ -181,10 +181,17 @@ public static class Scenes
 		ButtonScript slide = v.HomeSlidePanel_Switch.gameObject.AddComponent<ButtonScript>();
 		slide.type = ButtonType.SlidePanel;
 		slide.action = ButtonAction.Switch;
-		Button(v.HomeSlidePanel, "Button_Setting", ButtonType.Setting, ButtonAction.Open);
-		Button(v.HomeSlidePanel, "Button_Leaderboard", ButtonType.Leaderboard, ButtonAction.Open);
-		Button(v.HomeSlidePanel, "Button_Achievement", ButtonType.Achievement, ButtonAction.Open);
-		Button(v.HomeSlidePanel, "Button_Collection", ButtonType.CollectionList, ButtonAction.Open);
+		GameObject[] slid =
+		{
+			Button(v.HomeSlidePanel, "Button_Setting", ButtonType.Setting, ButtonAction.Open),
+			Button(v.HomeSlidePanel, "Button_Leaderboard", ButtonType.Leaderboard, ButtonAction.Open),
+			Button(v.HomeSlidePanel, "Button_Achievement", ButtonType.Achievement, ButtonAction.Open),
+			Button(v.HomeSlidePanel, "Button_Collection", ButtonType.CollectionList, ButtonAction.Open),
+		};
+		// Places across the panel: the switch within its first 0.14 of the screen's width, in view
+		// at rest (-0.14); the buttons beyond it and within 0.49, in view only when slid out (-0.49).
+		v.HomeSlidePanel_Switch.transform.localPosition = new Vector3(0.07f * Screen.width, 0, 0);
+		for (int i = 0; i < slid.Length; i++) slid[i].transform.localPosition = new Vector3((0.2f + 0.08f * i) * Screen.width, 0, 0);
 		Button(ui, "Button_Play", ButtonType.Home, ButtonAction.EnterPlay);
 
 		v.GameEndBlinkWhiteBG = Sprite(ui, "GameEndBlinkWhiteBG", "WhiteBG").gameObject;

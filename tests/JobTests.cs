@@ -41,7 +41,7 @@ public class JobTests : GameTest
 		Launch();
 		DataHelper.setCharacterUnlock(4);
 		Relaunch();
-		Do("click CollectionList Open", "tap CollectionItem_Cat_03");
+		Do("click SlidePanel Switch", "wait 1", "click CollectionList Open", "tap CollectionItem_Cat_03");
 		string later = Relaunch() + Do("look");
 		Assert.DoesNotContain("raffle_shake", later);
 		Assert.Contains("state Home", later);
@@ -61,6 +61,7 @@ public class JobTests : GameTest
 		Assert.Contains("label CountDown_Label: Go!", Do("wait 1", "look"));
 		string play = Do("wait 1") + Swipes(3) + Do("look");
 		Assert.Contains("state Playing", play);
+		Assert.DoesNotContain("HomeSlidePanel_Switch", play);
 		Assert.Contains("[audio] play_manyCoins", play);
 		Assert.Contains("label Game_TapsAmountLabel: 3", play);
 		Assert.Contains("sprite CatHandStandard: MoneyCat1_Paw_", play);
@@ -73,6 +74,7 @@ public class JobTests : GameTest
 		Assert.Contains("label Game_BestTapLabel: TOP 3", end);
 		Assert.Contains("[event] Game Round Tap Amount=3", end);
 		Assert.Contains("state Home", end);
+		Assert.DoesNotContain("GameEndBlinkWhiteBG", end);
 		Assert.Equal(1, DataHelper.TotalGameRound);
 		Assert.Equal(DataHelper.coins - 1000, DataHelper.TotalScore);
 	}
@@ -100,13 +102,13 @@ public class JobTests : GameTest
 	public void Achievements_ForFastSwipesAndCoinTotals_AndTheBoardsSignIn()
 	{
 		Launch();
-		string boards = Do("click Leaderboard Open");
+		string boards = Do("click SlidePanel Switch", "wait 1", "click Leaderboard Open");
 		Assert.Contains("[play games] signed in", boards);
 		Assert.Contains("[leaderboards] LEADERBOARD_ID_TOTAL_COINS 1000", boards);
 		DataHelper.coins = 99990;
 		Do("click Home EnterPlay", "wait 3");
 		Swipes(15);
-		string shown = Do("wait 12", "click Achievement Open", "click Leaderboard Open");
+		string shown = Do("wait 18", "click SlidePanel Switch", "wait 1", "click Achievement Open", "click Leaderboard Open");
 		Assert.Contains("[achievements] ACHIEVEMENT_ID_FAST, ACHIEVEMENT_ID_SUPER_FAST, ACHIEVEMENT_ID_LIGHTNING_FAST, ACHIEVEMENT_ID_THRIVING, ACHIEVEMENT_ID_BLESSED", shown);
 		Assert.Contains("LEADERBOARD_ID_TOTAL_COINS " + DataHelper.coins, shown);
 	}
@@ -167,7 +169,7 @@ public class JobTests : GameTest
 		Launch();
 		DataHelper.setCharacterUnlock(5);
 		Relaunch();
-		string open = Do("click CollectionList Open", "look");
+		string open = Do("click SlidePanel Switch", "wait 1", "click CollectionList Open", "look");
 		Assert.Contains("state Collection", open);
 		Assert.Equal(13, open.Split('\n').Count(l => l.StartsWith("sprite CollectionItem_Cat_")));
 		Assert.Contains("sprite CollectionItem_Cat_00: CATS_1", open);
@@ -190,10 +192,10 @@ public class JobTests : GameTest
 	public void Settings_OpenAndClose_Sound_ServicePages_Restore_AndTheNoNetworkAlert()
 	{
 		Launch();
-		string open = Do("click Setting Open", "wait 1", "look");
+		string open = Do("click SlidePanel Switch", "wait 1", "click Setting Open", "wait 1", "look");
 		Assert.Contains("[takeover] featured", open);
 		Assert.Contains("state Setting", open);
-		Do("click General SwitchSound", "wait 1");
+		Assert.DoesNotContain("bg_soundOn", Do("click General SwitchSound", "wait 1", "look"));
 		Assert.False(DataHelper.isSoundOn);
 		Assert.True(AudioListener.pause);
 		Assert.Equal(0f, Find<UISprite>("bg_soundOn").alpha);
@@ -236,7 +238,7 @@ public class JobTests : GameTest
 	public void BackKey_ClosesSettings_ThenToastsThenQuits()
 	{
 		Launch();
-		Assert.Contains("state Home", Do("click Setting Open", "wait 1", "key Escape", "look"));
+		Assert.Contains("state Home", Do("click SlidePanel Switch", "wait 1", "click Setting Open", "wait 1", "key Escape", "look"));
 		Assert.Contains("[toast] Press back again to quit", Do("key Escape"));
 		Assert.False(Engine.QuitRequested);
 		Do("key Escape");
@@ -275,7 +277,13 @@ public class JobTests : GameTest
 	public void HomeExtras_SlideSwitch_ScreenshotKey_AndBlinkingDecoration()
 	{
 		Launch();
-		Assert.Contains("sprite HomeSlidePanel_Switch: MainP_ArrowTrue", Do("click SlidePanel Switch", "wait 1", "look"));
+		string rest = Do("look", "click Setting Open");
+		Assert.Contains("button HomeSlidePanel_Switch: SlidePanel Switch", rest);
+		Assert.DoesNotContain("Button_Collection", rest);
+		Assert.Contains("not on screen: Setting Open", rest);
+		string slid = Do("click SlidePanel Switch", "wait 1", "look");
+		Assert.Contains("sprite HomeSlidePanel_Switch: MainP_ArrowTrue", slid);
+		Assert.Contains("button Button_Collection: CollectionList Open", slid);
 		Assert.Equal(-0.49f, Find<UIAnchor>("HomeSlidePanel").relativeOffset.x, 3);
 		Assert.Contains("sprite HomeSlidePanel_Switch: MainP_ArrowFalse", Do("click SlidePanel Switch", "wait 1", "look"));
 		Assert.Equal(-0.14f, Find<UIAnchor>("HomeSlidePanel").relativeOffset.x, 3);

@@ -135,12 +135,12 @@ public class RuleTests : GameTest
 		Assert.DoesNotContain("[event] moreapps", Printed);
 		Assert.DoesNotContain("[store]", Printed);
 
-		Do("click Setting Open");
+		Do("click SlidePanel Switch", "wait 1", "click Setting Open", "wait 1");
 		ButtonController.OnButtonClicked(ButtonType.Home, ButtonAction.EnterPlay, 0);
 		ButtonController.OnButtonClicked(ButtonType.LuckyDraw, ButtonAction.Open, 0);
 		Assert.Equal(GameState.Setting, GameController.sharedInstance().currentGameState);
 
-		string offline = Do("network off", "click Setting Close", "click Setting Open");
+		string offline = Do("network off", "click Setting Close", "wait 1", "click SlidePanel Switch", "wait 1", "click Setting Open");
 		Assert.Contains("[alert] : Network unavailable [OK]", offline);
 		Assert.DoesNotContain("[event] featured", offline);
 		Assert.Equal(GameState.Setting, GameController.sharedInstance().currentGameState);
@@ -151,7 +151,7 @@ public class RuleTests : GameTest
 	{
 		Launch();
 		Muneris.VirtualStore.VirtualStore.MarkPaid("character_3");
-		string bought = Do("click CollectionList Open", "tap CollectionItem_Cat_02", "wait 4.5", "look");
+		string bought = Do("click SlidePanel Switch", "wait 1", "click CollectionList Open", "tap CollectionItem_Cat_02", "wait 4.5", "look");
 		Assert.Contains("sprite RaffleResult: CATS_3", bought);
 		Assert.Contains("sprite CollectionItem_Cat_02: CATS_3", bought);
 		Assert.True(DataHelper.CharactersUnlockStatusList[2]);
