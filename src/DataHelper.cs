@@ -534,15 +534,15 @@ public class DataHelper : MonoBehaviour
     //randomly get the next id from the left list
     public static int GetNextNoteId()
     {
-        // Returns a 1-based note id, or -1 when the stored list is empty.
+        // Returns a 1-based note id, or -1 when no note is available.
         List<int> availableNoteIds = new List<int>();
 
 
         // AvailableNoteList is decrypted and parsed again on every loop test.
         for (int i = 1; i <= DataHelper.AvailableNoteList.Length; i++ )
         {
-            
-            availableNoteIds.Add(i);
+            if (DataHelper.AvailableNoteList[i - 1])
+                availableNoteIds.Add(i);
         }
 
         if (availableNoteIds.Count == 0) return -1;

@@ -131,6 +131,7 @@ public static class DataStorage
 
         // Convert the input string to a byte array and compute the hash. 
         byte[] data = md5Hash.ComputeHash(Encoding.UTF8.GetBytes(input));
+        md5Hash.Clear();
 
         // Create a new Stringbuilder to collect the bytes 
         // and create a string.

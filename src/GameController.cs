@@ -130,6 +130,7 @@ public class GameController : MonoBehaviour
         swipeCount = 0;
         timeLimit = DataHelper.timeLimit;
         targetScore = 0;
+        scoreToAdd = 0;
         score = 0;
         
         // With a multiplier above 1 the first begin only shows the bonus UI and enters BonusEvent;
@@ -191,9 +192,8 @@ public class GameController : MonoBehaviour
         // new total.
         DataHelper.coins += score * scoreMultiplier;
         GameServiceController.sharedInstance().SubmitScore(GameServiceController.GetGlobalLeaderboardID(LeaderboardItem.TotalCoins), DataHelper.coins);
-       	// This submits the stored best before it is updated below, so a record set in this round
-       	// reaches the board only after a later round.
-       	GameServiceController.sharedInstance().SubmitScore(GameServiceController.GetGlobalLeaderboardID(LeaderboardItem.WavesPerGame), DataHelper.BestTap);
+       	// The stored best is updated below; a record set in this round is submitted now.
+       	GameServiceController.sharedInstance().SubmitScore(GameServiceController.GetGlobalLeaderboardID(LeaderboardItem.WavesPerGame), Math.Max(DataHelper.BestTap, GetSwipeCount()));
 
 
 

@@ -56,9 +56,9 @@ public class LocalizationFont : MonoBehaviour {
 	
     void LocalizationSpacing()
     {
-        // Unmatched languages without an "ms" locale use the ChineseTraditional attributes, and
-        // lang must match an id in the list or the lookup below throws.
-        string lang = LabelLang.ChineseTraditional.ToString();
+        // Unmatched languages without an "ms" locale use the English attributes, as their text
+        // is English, and lang must match an id in the list or the lookup below throws.
+        string lang = LabelLang.English.ToString();
 
         switch(Application.systemLanguage)
         {

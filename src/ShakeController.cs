@@ -33,7 +33,7 @@ public class ShakeController : MonoBehaviour {
         // The value decays by 10% per frame and adds the new change, so only quick rises in force
         // cross the threshold.
         mAccel = mAccel * 0.9f + delta; // perform low-cut filter
-        if (mAccel > 4.0)
+        if (mAccel > 4.0 && OnShakeDetected != null)
         {
             OnShakeDetected();
         }

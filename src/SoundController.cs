@@ -10,6 +10,7 @@ public class SoundController : MonoBehaviour {
 
     private static SoundController _instance;
     private List<AudioSource> sfxSources;
+    private Dictionary<AudioSource, Hashtable> sfxTimers;
     public AudioContainer audioContainer;
     private float volume_Sfx;
 
@@ -51,6 +52,7 @@ public class SoundController : MonoBehaviour {
             DontDestroyOnLoad(gameObject);
             
             sfxSources = new List<AudioSource>();
+            sfxTimers = new Dictionary<AudioSource, Hashtable>();
 
             addListener();
         }
@@ -124,10 +126,12 @@ public class SoundController : MonoBehaviour {
 
         source.clip = audioContainer.getSFX(clip);
 
-        // The source stays in the list even when no clip is found for this name.
+        // A source left without a clip is removed, so no listed source has a null clip.
         if (source.clip == null)
         {
             Debug.LogWarning("audioClip: " + clip + " not found");
+            sfxSources.Remove(source);
+            Destroy(source);
             return;
         }
 
@@ -141,8 +145,8 @@ public class SoundController : MonoBehaviour {
         param.Add("Duration", duration);
         param.Add("AudioSource", source);
 
-        // Every call starts its own timer, and each timer destroys the source once it runs out,
-        // even a source that was reused.
+        // Every call starts its own timer; only the latest one on a source destroys it.
+        sfxTimers[source] = param;
         StartCoroutine("StopAudio", param);
         
         source.time = startFrom;
@@ -158,6 +162,8 @@ public class SoundController : MonoBehaviour {
             timeRemain += Time.deltaTime;
             yield return new WaitForSeconds(Time.deltaTime);
         }
+        if (sfxTimers[(AudioSource)param["AudioSource"]] != param) yield break;
+        sfxTimers.Remove((AudioSource)param["AudioSource"]);
         sfxSources.Remove((AudioSource)param["AudioSource"]);
         GameObject.Destroy((AudioSource)param["AudioSource"]);
     }
@@ -187,6 +193,7 @@ public class SoundController : MonoBehaviour {
         param.Add("Clip", targetClip);
         param.Add("FadeDuration", fadeTime);
         param.Add("Ratio", fadeRatio);
+        param.Add("FadeIn", isFadeIn);
         StartCoroutine("FadeSFX", param);    
     }
 
@@ -208,9 +215,10 @@ public class SoundController : MonoBehaviour {
             }
             yield return 1;
         }
-        // At the end the volume restarts at full ratio over one second, so each fade is followed
-        // by a return to the base volume.
-        FadeInOutSFXVolume(true, 1, 1, (string)param["Clip"]);
+        // A fade-out is followed by a fade-in to the base volume over one second; that fade-in
+        // ends there.
+        if (!(bool)param["FadeIn"])
+            FadeInOutSFXVolume(true, 1, 1, (string)param["Clip"]);
     }
 
     public void switchSound()

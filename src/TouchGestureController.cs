@@ -41,6 +41,7 @@ public class TouchGestureController : MonoBehaviour {
             {
                 case TouchPhase.Began:
                     initPos = touch.position;
+                    lastPos = touch.position;
                     break;
 
                 case TouchPhase.Moved:
@@ -49,8 +50,8 @@ public class TouchGestureController : MonoBehaviour {
 
                 case TouchPhase.Ended:
                     {
-                        // Uses the last Moved position, so a touch that ends without moving
-                        // measures against the previous gesture's end point.
+                        // Uses the last Moved position, which Began resets, so a touch that
+                        // ends without moving measures no distance.
                         float diffWidth = lastPos.x - initPos.x;
                         float diffHeight = lastPos.y - initPos.y;
                         // Movements inside 20 pixels on the main axis are not taken as swipes;
@@ -115,7 +116,8 @@ public class TouchGestureController : MonoBehaviour {
                 break;
             case SwipeDirection.Down:
                 //swipeDown action should be begin by callback methods
-                OnSwipeDown();
+                if (OnSwipeDown != null)
+                    OnSwipeDown();
                 break;
         }
     }

@@ -589,7 +589,8 @@ public class UIViewController : MonoBehaviour {
 		ShowCover(0.5f, false, 7f);
 
 		Loading_Object.SetActive(true);
-		Invoke("CloseLoading", duration);
+		if (autoClose)
+			Invoke("CloseLoading", duration);
 	}
 	
 	public void CloseLoading() { 

@@ -38,6 +38,7 @@ public sealed class clsMd5
 
 		//Compute the hash value from our original bit array 
 		hashBitArray = md5Var.ComputeHash(originalBitArray); 
+		md5Var.Clear();
 
 		//Return our data 
 		return BitConverter.ToString(hashBitArray);

@@ -116,9 +116,9 @@ public class RuleTests : GameTest
 	public void Reminder_TakesANoteOnceAndWritesNoteOneWithTheCoinsLeft()
 	{
 		DataStorage.InitSaves();
-		int id = DataHelper.GetNextNoteId();
-		Assert.InRange(id, 1, 3);
-		Assert.False(DataHelper.AvailableNoteList[id - 1]);
+		Assert.Equal(-1, DataHelper.GetNextNoteId());
+		DataHelper.AvailableNoteIds = "false,true,false";
+		Assert.Equal(new[] { 2, -1 }, new[] { DataHelper.GetNextNoteId(), DataHelper.GetNextNoteId() });
 
 		Launch();
 		DataHelper.AvailableNoteIds = "true";
@@ -200,6 +200,27 @@ public class RuleTests : GameTest
 		handler.HandleMessage(new MunerisCallbackUnityMessage { Method = "onOther" }, listener);
 		handler.HandleMessage(new MunerisCallbackUnityMessage { Method = "onPreviousSessionCrash" }, new OtherListener());
 		Assert.Equal(1, listener.crashes);
+	}
+
+	[Fact]
+	public void Sound_AReusedSourcePlaysItsNewClipOut_AFadeInHolds_AndAnUnknownClipAddsNoSource()
+	{
+		Launch();
+		SoundController sound = SoundController.sharedInstance();
+		sound.PlaySFX("cat_voice_1");
+		Engine.RunSeconds(0.5f);
+		sound.PlaySFX("cat_voice_2");
+		Engine.RunSeconds(0.8f);
+		Assert.Equal("cat_voice_2", sound.GetComponentsInChildren<AudioSource>().Single().clip.name);
+
+		sound.PlaySFX("play_manyCoins", 0, false, 0, true);
+		sound.FadeInOutSFXVolume(true, 0.5f, 0.2f);
+		Engine.RunSeconds(0.6f);
+		Assert.Equal(0.5f, sound.GetComponentsInChildren<AudioSource>().Single().volume, 1);
+
+		sound.PlaySFX("no_such_clip", 0, false, 0, true);
+		Engine.RunFrame();
+		Assert.Single(sound.GetComponentsInChildren<AudioSource>());
 	}
 
 	[Fact]
