@@ -10,7 +10,7 @@ public class SoundController : MonoBehaviour {
 
     private static SoundController _instance;
     private List<AudioSource> sfxSources;
-    private Dictionary<AudioSource, Hashtable> sfxTimers;
+    private Hashtable sfxTimers;
     public AudioContainer audioContainer;
     private float volume_Sfx;
 
@@ -52,7 +52,7 @@ public class SoundController : MonoBehaviour {
             DontDestroyOnLoad(gameObject);
             
             sfxSources = new List<AudioSource>();
-            sfxTimers = new Dictionary<AudioSource, Hashtable>();
+            sfxTimers = new Hashtable();
 
             addListener();
         }
