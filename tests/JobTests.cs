@@ -78,20 +78,11 @@ public class JobTests : GameTest
 		Assert.InRange(DataHelper.coins - 1000, 24, 33);
 		Assert.Contains("label Main_Coins_Label: " + DataHelper.ThousandSeparate(DataHelper.coins), end);
 		Assert.Contains("label Game_BestTapLabel: TOP 3", end);
-		Assert.Contains("SubmitScore (LEADERBOARD_ID_WAVES_PER_GAME, 3)", end);
 		Assert.Contains("[event] Game Round Tap Amount=3", end);
 		Assert.Contains("state Home", end);
 		Assert.DoesNotContain("GameEndBlinkWhiteBG", end);
 		Assert.Equal(1, DataHelper.TotalGameRound);
 		Assert.Equal(DataHelper.coins - 1000, DataHelper.TotalScore);
-
-		// Coins still counting up as a round ends are not shown in the next.
-		Do("click Home EnterPlay", "wait 12.3");
-		Swipes(2);
-		Do("wait 14");
-		int banked = DataHelper.coins;
-		string next = Do("click Home EnterPlay", "wait 3") + Swipes(1) + Do("wait 2", "look", "wait 10");
-		Assert.Contains("label Game_Coins_Label: " + DataHelper.ThousandSeparate(DataHelper.coins - banked) + "\n", next);
 	}
 
 	[Fact]

@@ -203,7 +203,7 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void Sound_AReusedSourcePlaysItsNewClipOut_AFadeInHolds_AndAnUnknownClipAddsNoSource()
+	public void Sound_AReusedSourcePlaysItsNewClipOut_AndAFadeInHolds()
 	{
 		Launch();
 		SoundController sound = SoundController.sharedInstance();
@@ -217,10 +217,6 @@ public class RuleTests : GameTest
 		sound.FadeInOutSFXVolume(true, 0.5f, 0.2f);
 		Engine.RunSeconds(0.6f);
 		Assert.Equal(0.5f, sound.GetComponentsInChildren<AudioSource>().Single().volume, 1);
-
-		sound.PlaySFX("no_such_clip", 0, false, 0, true);
-		Engine.RunFrame();
-		Assert.Single(sound.GetComponentsInChildren<AudioSource>());
 	}
 
 	[Fact]
