@@ -128,7 +128,6 @@ public class CoinsGenerateController : MonoBehaviour {
 	void CellGenerate(){
 		GameObject cellOld = null;
 		bool passed = false;
-		CoinItemController controller = null;
 		if (!passed)
 			return;
 
@@ -141,7 +140,6 @@ public class CoinsGenerateController : MonoBehaviour {
 	void CellGenerateBack(){
 		GameObject cellOld = null;
 		bool passed = false;
-		CoinItemController controller = null;
 		if (!passed)
 			return;
 		

@@ -73,7 +73,7 @@ public class RaffleDrawController : MonoBehaviour
         {
             return -1;
         }
-        float pointerIncrease = (float)pointer;
+        float pointerIncrease = pointer;
         switch (pointer)
         {
             case -1:

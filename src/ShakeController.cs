@@ -27,8 +27,8 @@ public class ShakeController : MonoBehaviour {
         float x = Input.acceleration.x * index;
         float y = Input.acceleration.y * index;
         float z = Input.acceleration.z * index;
-        mAccelLast = mAccelCurrent; ;
-        mAccelCurrent = Mathf.Sqrt((float)(x * x + y * y + z * z)); ;
+        mAccelLast = mAccelCurrent;
+        mAccelCurrent = Mathf.Sqrt(x * x + y * y + z * z);
         float delta = mAccelCurrent - mAccelLast;
         // The value decays by 10% per frame and adds the new change, so only quick rises in force
         // cross the threshold.

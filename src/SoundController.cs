@@ -162,8 +162,8 @@ public class SoundController : MonoBehaviour {
             timeRemain += Time.deltaTime;
             yield return new WaitForSeconds(Time.deltaTime);
         }
-        if (sfxTimers[(AudioSource)param["AudioSource"]] != param) yield break;
-        sfxTimers.Remove((AudioSource)param["AudioSource"]);
+        if (sfxTimers[param["AudioSource"]] != param) yield break;
+        sfxTimers.Remove(param["AudioSource"]);
         sfxSources.Remove((AudioSource)param["AudioSource"]);
         GameObject.Destroy((AudioSource)param["AudioSource"]);
     }
@@ -175,7 +175,7 @@ public class SoundController : MonoBehaviour {
         {
             timer += Time.deltaTime;
             yield return 1;
-        };
+        }
         sfxSources.Remove(source);
         Destroy(source);
     }

@@ -403,11 +403,11 @@ public class UIViewController : MonoBehaviour {
             if (swipeCount <= 0) 
                 coinsLevelUp(0);
             else if (swipeCount < DataHelper.TAPCOUNT_LEVEL2)
-                TapCountBar_Fill.fillAmount = (float)swipeCount / (float)DataHelper.TAPCOUNT_LEVEL2 * 0.5f;
+                TapCountBar_Fill.fillAmount = (float)swipeCount / DataHelper.TAPCOUNT_LEVEL2 * 0.5f;
             else if (swipeCount == DataHelper.TAPCOUNT_LEVEL2)
                 coinsLevelUp(1);
             else if (swipeCount < DataHelper.TAPCOUNT_LEVEL3)
-                TapCountBar_Fill.fillAmount = 0.5f + (float)( swipeCount - DataHelper.TAPCOUNT_LEVEL2 ) / (float)( DataHelper.TAPCOUNT_LEVEL3 - DataHelper.TAPCOUNT_LEVEL2) * 0.5f;
+                TapCountBar_Fill.fillAmount = 0.5f + (float)( swipeCount - DataHelper.TAPCOUNT_LEVEL2 ) / ( DataHelper.TAPCOUNT_LEVEL3 - DataHelper.TAPCOUNT_LEVEL2) * 0.5f;
             else if (swipeCount <= DataHelper.TAPCOUNT_LEVEL3)
                 coinsLevelUp(2);
             else 
@@ -680,8 +680,6 @@ public class UIViewController : MonoBehaviour {
 	}
 	
 	public string ShowTime(int time) {
-		string hour 	= string.Empty;
-		string minute 	= string.Empty;
 		int hourCount 	= 0;
 		// Despite the names, the input is split as value / 60 and value % 60. Example: 125 gives
 		// "02:05".
