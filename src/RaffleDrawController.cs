@@ -241,10 +241,10 @@ public class RaffleDrawController : MonoBehaviour
         }
         else
         {
-            List<int> UnlockableCharacterList = (type == CollectionItem.CollectionType.Cat) ? DataHelper.getCharactersStatusList(false) : DataHelper.getGreetingsStatusList(false);
+            List<int> UnlockableList = (type == CollectionItem.CollectionType.Cat) ? DataHelper.getCharactersStatusList(false) : DataHelper.getGreetingsStatusList(false);
             // Needs at least one locked item; an empty list makes Range(0, 0) return 0 and the
             // indexer throws.
-            raffleNum = UnlockableCharacterList[UnityEngine.Random.Range(0, UnlockableCharacterList.Count)];
+            raffleNum = UnlockableList[UnityEngine.Random.Range(0, UnlockableList.Count)];
         }
 
         // The drawn item is unlocked here, so each call changes saved state, even a duplicate

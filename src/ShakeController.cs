@@ -10,7 +10,7 @@ public class ShakeController : MonoBehaviour {
     private float mAccel = 0.0f;
     private float mAccelCurrent = 0.0f;
     private float mAccelLast = 0.0f;
-    private float index = 0.0f;
+    private float scale = 0.0f;
 
     public static Action OnShakeDetected;
 
@@ -18,15 +18,15 @@ public class ShakeController : MonoBehaviour {
     void Start () {
         // The scale of 5 makes a resting 1g read as about 5; starting the last value at 10 makes
         // the first frame give a negative delta.
-        index = 5.0f;
+        scale = 5.0f;
         mAccelCurrent = 10.0f;
 	}
 	
 	// Update is called once per frame
 	void Update () {
-        float x = Input.acceleration.x * index;
-        float y = Input.acceleration.y * index;
-        float z = Input.acceleration.z * index;
+        float x = Input.acceleration.x * scale;
+        float y = Input.acceleration.y * scale;
+        float z = Input.acceleration.z * scale;
         mAccelLast = mAccelCurrent;
         mAccelCurrent = Mathf.Sqrt(x * x + y * y + z * z);
         float delta = mAccelCurrent - mAccelLast;

@@ -517,8 +517,8 @@ public class UIViewController : MonoBehaviour {
 		if(isTryShow)  {
 			// The bell appears only once the cat draw is reported as achieved. A false result
 			// leaves its current state unchanged.
-			bool isMaxOut = RaffleDrawController.sharedInstance().isRaffleCatAchieved();
-			if(isMaxOut) 
+			bool isAchieved = RaffleDrawController.sharedInstance().isRaffleCatAchieved();
+			if(isAchieved) 
                 Button_LuckyBell.SetActive(true);
 		}else 
 			Button_LuckyBell.SetActive(false);
@@ -661,11 +661,11 @@ public class UIViewController : MonoBehaviour {
 			// -1 hides the panel, 0 picks a random entry from the status list, and a positive
 			// value is used as the key index unchanged.
 			if(greetingsId <= 0) {
-				List<int> _object = DataHelper.getGreetingsStatusList(true);
+				List<int> unlockedIds = DataHelper.getGreetingsStatusList(true);
 				
 				// The list entries are one-based and the localization keys zero-based, hence the -
 				// 1. The list must not be empty, or indexing throws.
-				_greetingsId = _object[Random.Range(0, _object.Count)] - 1;
+				_greetingsId = unlockedIds[Random.Range(0, unlockedIds.Count)] - 1;
 			}else 
 				_greetingsId = greetingsId;
 			
@@ -680,21 +680,20 @@ public class UIViewController : MonoBehaviour {
 	}
 	
 	public string ShowTime(int time) {
-		int hourCount 	= 0;
-		// Despite the names, the input is split as value / 60 and value % 60. Example: 125 gives
-		// "02:05".
-		int minuteCount 	= time % 60;
+		int minuteCount 	= 0;
+		// Seconds as minutes and seconds. Example: 125 gives "02:05".
+		int secondCount 	= time % 60;
 		
 		if(time >= 60) 
-			hourCount = (int)(Mathf.Floor(time / 60));
+			minuteCount = (int)(Mathf.Floor(time / 60));
 		
-        return isAdd0Digit(hourCount) + ":" + isAdd0Digit(minuteCount);
+        return add0Digit(minuteCount) + ":" + add0Digit(secondCount);
 	}
 	
-	string isAdd0Digit(int str) {
+	string add0Digit(int number) {
 		// Pads single digits to two characters. Values of 100 or more are not trimmed.
-		if(str < 10) return "0" + str;
-		return string.Empty + str;
+		if(number < 10) return "0" + number;
+		return string.Empty + number;
 	}
 	
 	//--------------------------------------------------
