@@ -161,9 +161,9 @@ public class DataHelper : MonoBehaviour
     }
     #endregion
 
-    #region REST TIMES
-    /*RESTING TIMES*/
-    //player restTime
+    #region TAPJOY PPA
+    /*TAPJOY PPA FLAGS*/
+    //1 once Tapjoy PPA 1 has been reported
     public static int ppa1 {
 		get
 		{
@@ -175,7 +175,7 @@ public class DataHelper : MonoBehaviour
 		}
 	}
 
-	//player restTime2
+	//1 once Tapjoy PPA 2 has been reported
 	public static int ppa2 {
 		get
 		{

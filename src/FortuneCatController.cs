@@ -172,7 +172,7 @@ public class FortuneCatController : MonoBehaviour {
           UIViewController.sharedInstance().ShowLuckyBell(false);
           catMode = FortuneCatController.CatMode.Shake;
           Handheld.Vibrate();
-          // Shakes rotation four times over 0.1 seconds; resetCatMode must run on completion or
+          // Shakes the rotation for 4 seconds; resetCatMode must run on completion or
           // the cat stays in Shake mode and ignores further shakes and paws.
           HOTween.Shake(cat.transform, 4, shakeRotateZ, 0.1f, 12/100f)
           .ApplyCallback(CallbackType.OnComplete, resetCatMode);

@@ -392,8 +392,7 @@ public class GameController : MonoBehaviour
     {
         if(currentGameState == GameState.Playing)
         {
-            // Runs on every fifth swipe, including swipe count 0 is never reached here since the
-            // count was just raised.
+            // Runs on every fifth swipe; the count was just raised, so it is never 0 here.
             if (GetSwipeCount() % 5 == 0)
                 Resources.UnloadUnusedAssets();
 

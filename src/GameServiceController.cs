@@ -74,7 +74,7 @@ public class GameServiceController : MonoBehaviour
 
 	void authenticationSucceededEvent( string e )
 	{
-		Debug.Log( "authenticationFailedEvent (): " + e );
+		Debug.Log( "authenticationSucceededEvent (): " + e );
     authenticationSucceeded();
 	}
 

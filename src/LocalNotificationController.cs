@@ -41,7 +41,7 @@ public class LocalNotificationController : MonoBehaviour {
 	/// every pending one.
 	/// </summary>
 	void OnApplicationFocus(bool isFocus) {
-		Debug.Log ("AlarmController::OnApplicationFocus: " + isFocus);
+		Debug.Log ("LocalNotificationController::OnApplicationFocus: " + isFocus);
 		if (!isFocus) {
 			int noteId = DataHelper.GetNextNoteId();
 			// A negative id falls back to the default note.
